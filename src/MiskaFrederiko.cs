@@ -46,8 +46,9 @@ public class MiskaFrederiko : MonoBehaviour
     
     private IEnumerator DelayClose()
     {
-        yield return new WaitForSeconds(2f);
-        // After two seconds the computer UI closes first, then the image is removed.
+        yield return new WaitForSecondsRealtime(2f);
+        // Real time, since the open computer pauses the game. After two seconds the computer UI
+        // closes first, then the image is removed.
         _computerUIManager.Close();
         Destroy(_image.gameObject);
     }
