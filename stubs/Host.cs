@@ -22,6 +22,7 @@ namespace UnityEngine
         public static void Start(int index)
         {
             QuitRequested = false;
+            PendingScene = null;
             Time.timeScale = 1f;
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
