@@ -37,10 +37,10 @@ namespace UnityEngine
                 Debug.LogError($"Scene {index} couldn't be loaded because it has not been added to the build settings");
                 return;
             }
+            Physics.Clear();
             foreach (var go in Engine.Objects.Where(g => g.transform.parent == null).ToList()) Engine.DestroyNow(go);
             Engine.Objects.Clear();
             Engine.Coroutines.Clear();
-            Physics.Clear();
             SceneName = Scenes[index].Name;
             Engine.Loading = true;
             try

@@ -92,16 +92,15 @@ public class JobTests : Play
         Assert.True(Get<BoxCollider>("Player").enabled);
         Assert.False(Find("Start Camera").activeSelf);
         Assert.Equal(ShadowCastingMode.ShadowsOnly, Get<Renderer>("Roof Panel 1").shadowCastingMode);
-        Assert.True(Find("Station Lights").activeSelf);
+        Assert.True(Find("Station Lights").activeSelf && Find("HUD").activeSelf);
         Do("move 1 0", "wait 0.5");
         Assert.True(At("Player").x > 0.5f);
     }
 
     [Fact]
-    public void PauseContinueFadeInFadeOutAndExit()
+    public void FadesOnTheMenuThenPauseContinueAndExit()
     {
-        Do("click Start", "wait 0.1", "click Pause");
-        Assert.True(Find("Pause Panel").activeSelf);
+        Do("click Start", "wait 0.1");
         var screen = Get<Image>("Black Screen");
         Do("click Fade in", "wait 0.48");
         Assert.True(screen.gameObject.activeSelf);
@@ -111,6 +110,8 @@ public class JobTests : Play
         Do("wait 0.6");
         Assert.Equal(0f, screen.color.a);
         Assert.False(screen.gameObject.activeSelf);
+        Do("click New game", "wait 12.3", "click Pause");
+        Assert.True(Find("Pause Panel").activeSelf);
         Do("click Continue");
         Assert.False(Find("Pause Panel").activeSelf || Find("Main Menu").activeSelf || Find("Settings Panel").activeSelf);
         Do("click Pause", "click Exit");
