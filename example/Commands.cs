@@ -18,7 +18,7 @@ public static class Commands
 {
     public static void Run(string line)
     {
-        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
         string name = string.Join(" ", words.Skip(1)), head = string.Join(" ", words.Skip(1).SkipLast(1));
         float[] numbers = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out var n) ? n : float.NaN).ToArray();
