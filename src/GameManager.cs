@@ -162,8 +162,9 @@ public class GameManager : MonoBehaviour
     {
         yield return new WaitForSeconds(10);
         
-        // The cursor is unlocked before scene 0 reloads after the 10-second wait.
+        // The cursor is freed, unlocked and shown, before scene 0 reloads after the 10-second wait.
         Cursor.lockState = CursorLockMode.None;
+        Cursor.visible = true;
         
         SceneManager.LoadScene(0);
     }

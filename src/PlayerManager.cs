@@ -18,6 +18,8 @@ public class PlayerManager : MonoBehaviour
     private bool _isHandsEmpty = true;
     
     private HashSet<ITakeable> _takeables = new HashSet<ITakeable>();
+
+    private ITakeable _takenItem;
     
     [SerializeField]
     private Animator _animator;
@@ -30,14 +32,15 @@ public class PlayerManager : MonoBehaviour
     
     public void Interact()
     {
-        // HashSet order is unspecified, so with several takeables in range any one of them may be
-        // chosen.
-        var takeable = _takeables.LastOrDefault();
+        // Full hands act on the takeable in hand. Empty hands take one in range; HashSet order is
+        // unspecified, so with several in range any one of them may be chosen.
+        var takeable = _isHandsEmpty ? _takeables.LastOrDefault() : _takenItem;
         // Branch order matters. Empty hands take; full hands use if allowed, otherwise drop. Only
-        // with no takeable in range does the interactable get the press.
+        // with empty hands and no takeable in range does the interactable get the press.
         if (takeable != null && _isHandsEmpty)
         {
             takeable.Take();
+            _takenItem = takeable;
             _isHandsEmpty = false;
             _animator.SetTrigger("interact");
             _audioSource.PlayOneShot(_clipInteract);

@@ -32,6 +32,15 @@ public class QuestManager : MonoBehaviour
 
     private void Start() => StartNext();
 
+    private void OnDestroy()
+    {
+        // Lets go of the current step, so it no longer listens to the static QuestEvents once
+        // the scene is gone.
+        if (_current == null) return;
+        _current.Completed -= OnQuestCompleted;
+        _current.Stop();
+    }
+
     private void StartNext()
     {
         // Unhook the finished step so only the new current step can advance the chain.

@@ -382,6 +382,8 @@ public class JobTests : Play
     public void TheShipEndsTheGameAndReturnsToTheMenu()
     {
         NewGame();
+        OpenComputer();
+        Do("escape", "wait 0.1");
         GameManager.Instance.OpenLastDoor();
         GoTo(94, 0);
         Do("interact", "wait 2");
@@ -394,7 +396,7 @@ public class JobTests : Play
         Assert.True(Vector3.Distance(at, At("Player")) < 0.1f);
         Do("wait 7");
         Assert.Equal("Menu", Host.SceneName);
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.Equal((CursorLockMode.None, true), (Cursor.lockState, Cursor.visible));
     }
 
     [Fact]
@@ -402,12 +404,13 @@ public class JobTests : Play
     {
         Do("click Start", "wait 0.1");
         Assert.Contains("[QuestManager] Старт шага 1/2: Reach the station", Lines);
-        Do("click New game", "wait 12.3");
+        Loader.LoadScene(Loader.Scene.Menu);
+        Do("wait 0.1", "click Start", "wait 0.1", "click New game", "wait 12.3");
         GoTo(5, 0);
-        Assert.Contains("[QuestManager] Завершён: Reach the station", Lines);
-        Assert.Contains("[QuestManager] Старт шага 2/2: Find the computer", Lines);
+        Assert.Single(Lines, l => l == "[QuestManager] Завершён: Reach the station");
+        Assert.Single(Lines, l => l == "[QuestManager] Старт шага 2/2: Find the computer");
         GoTo(80, 0);
-        Assert.Contains("[QuestManager] Все квесты завершены.", Lines);
+        Assert.Single(Lines, l => l == "[QuestManager] Все квесты завершены.");
     }
 
     [Fact]

@@ -45,6 +45,14 @@ public class RuleTests : Play
         player.ClearInteractable();
         player.Interact();
         Assert.Equal(1, interactable.Count);
+        var other = new Takeable();
+        player.SetTakeable(takeable);
+        player.Interact();
+        takeable.UseAvailable = true;
+        player.SetTakeable(other);
+        player.Interact();
+        Assert.Equal("take use take drop take use ", takeable.Calls);
+        Assert.Equal("", other.Calls);
     }
 
     [Fact]
