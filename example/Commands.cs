@@ -94,7 +94,7 @@ public static class Commands
     {
         var t = go.transform;
         string state = go.activeSelf ? go.activeInHierarchy ? "active" : "active under an inactive parent" : "inactive";
-        Console.WriteLine($"{indent}{go.name}: {state}, position {t.position}, rotation {t.rotation}, scale {t.localScale}");
+        Console.WriteLine($"{indent}{go.name}: {state}, position {t.position}, rotation {t.rotation}, scale {t.localScale}" + (t is RectTransform rect ? $", size {rect.sizeDelta}" : ""));
         foreach (var c in go.GetComponents<Component>())
         {
             string text = c switch

@@ -76,6 +76,8 @@ public class JobTests : Play
         Assert.True(Shader.GetGlobalFloat("_BH_Radius") > 0.1f);
         var aberration = (ChromaticAberration)Get<Volume>("Post Processing").profile.components[0];
         Assert.True(aberration.active && aberration.intensity.value > 0.5f);
+        var distortion = Get<RawImage>("Distortion").material;
+        Assert.True(distortion.GetFloat("_DistortionStrength") > 0.05f && distortion.GetFloat("_Swirl") > 0.1f);
         Do("wait 0.7");
         Assert.Equal(4.2f, Find("Core").transform.localScale.x, 2);
         Assert.False(Find("Inside Black Hole").activeSelf);
@@ -84,6 +86,7 @@ public class JobTests : Play
         Assert.Equal(0f, Shader.GetGlobalFloat("_BH_Amp"));
         Assert.Equal(new Vector4(0.5f, 0.5f, 0, 0), Shader.GetGlobalVector("_BH_CenterUV"));
         Assert.False(aberration.active);
+        Assert.Equal((0f, 0f), (distortion.GetFloat("_DistortionStrength"), distortion.GetFloat("_Swirl")));
         Assert.True(Get<Rigidbody>("Debris 1").linearVelocity.magnitude > 1f);
         Do("wait 1");
         Assert.Contains("triggers [start]", Get<Animator>("Model").ToString());
@@ -432,10 +435,11 @@ public class JobTests : Play
     {
         NewGame();
         var planet = Get<PlanetController>("Planet");
-        float clouds = planet.surfaceMat.GetFloat("_CloudRotation"), yaw = Find("Planet").transform.rotation.eulerAngles.y;
+        Material surface = Get<Renderer>("Planet").sharedMaterial, cloudLayer = Get<Renderer>("Clouds").sharedMaterial;
+        float clouds = surface.GetFloat("_CloudRotation"), yaw = Find("Planet").transform.rotation.eulerAngles.y;
         Do("wait 1");
-        Assert.Equal(clouds + planet.cloudRotationSpeed, planet.surfaceMat.GetFloat("_CloudRotation"), 1);
-        Assert.Equal(planet.surfaceMat.GetFloat("_CloudRotation"), planet.cloudsMat.GetFloat("_Rotation"));
+        Assert.Equal(clouds + planet.cloudRotationSpeed, surface.GetFloat("_CloudRotation"), 1);
+        Assert.Equal(surface.GetFloat("_CloudRotation"), cloudLayer.GetFloat("_Rotation"));
         Assert.Equal((yaw + planet.planetRotationSpeed) % 360, Find("Planet").transform.rotation.eulerAngles.y, 1);
         var field = new MaterialPropertyBlock();
         Get<Renderer>("Force Field").GetPropertyBlock(field);
