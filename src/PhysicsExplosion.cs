@@ -77,8 +77,8 @@ public class PhysicsExplosion : MonoBehaviour
                 if (dist > 0.001f)
                 {
                     // Any collider on obstacleLayers between the blast point and the centre of
-                    // mass shields the body.
-                    if (Physics.Raycast(position, dir.normalized, dist, obstacleLayers, QueryTriggerInteraction.Ignore))
+                    // mass shields the body; the body's own colliders do not.
+                    if (Physics.Raycast(position, dir.normalized, out var hit, dist, obstacleLayers, QueryTriggerInteraction.Ignore) && hit.rigidbody != rb)
                         continue;
                 }
             }

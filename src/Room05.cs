@@ -30,7 +30,7 @@ public class Room05 : MonoBehaviour
     public void OnWireUnplugged()
     {
         _wirePluggedCount--;
-        if (IsGoalAchieved() == false)
+        if (_wirePluggedCount == _wirePlugGoal - 1)
         {
             CloseDoor();
             _lightBulb.TurnOff();

@@ -18,6 +18,8 @@ public class Room06 : MonoBehaviour
     [SerializeField] private AudioSource secondaryDoorAudioSource;
 
     private int _buttonPressedCount = 0;
+    private Coroutine _mainDoorAudioStop;
+    private Coroutine _secondaryDoorAudioStop;
 
     public void OnMainButtonPressed()
     {
@@ -28,23 +30,22 @@ public class Room06 : MonoBehaviour
             MainLightBulb.TurnOn();
             mainDoorAudioSource.time = 0.5f;
             // Stops the clip 0.8 s after starting at 0.5 s.
-            StartCoroutine(StopAudioAtTime(mainDoorAudioSource, 0.8f));
+            _mainDoorAudioStop = StartCoroutine(StopAudioAtTime(mainDoorAudioSource, 0.8f));
         }
     }
 
     public void OnMainButtonUnpressed()
     {
         _buttonPressedCount--;
-        if (IsGoalAchieved() == false)
+        if (_buttonPressedCount == _buttonGoal - 1)
         {
             CloseDoor(_mainDoorAnimator);
             MainLightBulb.TurnOff();
             if (mainDoorAudioSource.isPlaying)
             {
                 mainDoorAudioSource.Stop();
-                // StopAllCoroutines also cancels a pending stop started for the secondary door.
-                // The same happens in reverse when the secondary door closes.
-                StopAllCoroutines();
+                // Cancels only this door's pending stop; the secondary door's stays.
+                StopCoroutine(_mainDoorAudioStop);
             }
             mainDoorAudioSource.time = 4.5f;
             mainDoorAudioSource.Play();
@@ -60,7 +61,7 @@ public class Room06 : MonoBehaviour
         foreach (var bulb in SecondaryLightBulbs)
             bulb.TurnOn();
         secondaryDoorAudioSource.time = 0.5f;
-        StartCoroutine(StopAudioAtTime(secondaryDoorAudioSource, 0.8f));
+        _secondaryDoorAudioStop = StartCoroutine(StopAudioAtTime(secondaryDoorAudioSource, 0.8f));
     }
 
     public void OnSecondaryButtonUnpressed()
@@ -71,7 +72,7 @@ public class Room06 : MonoBehaviour
         if (secondaryDoorAudioSource.isPlaying)
         {
             secondaryDoorAudioSource.Stop();
-            StopAllCoroutines();
+            StopCoroutine(_secondaryDoorAudioStop);
         }
         secondaryDoorAudioSource.time = 4.5f;
         secondaryDoorAudioSource.Play();

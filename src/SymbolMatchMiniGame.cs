@@ -175,7 +175,7 @@ public class SymbolMatchMiniGame : MonoBehaviour
             child.gameObject.SetActive(true);
         }
         if (_lockImage)
-            Destroy(_lockImage);
+            _lockImage.gameObject.SetActive(false);
         _contentImage.color = _baseContentColor;
     }
 

@@ -36,8 +36,9 @@ public class WireEnd : MonoBehaviour, ITakeable
         _plugController = plug;
     }
 
-    public void UnsetNearPlug()
+    public void UnsetNearPlug(PlugController plug)
     {
+        if (plug != _plugController) return;
         _isPlugAvailable = false;
         _plugController = null;
     }

@@ -37,8 +37,8 @@ public class WireTrigger : MonoBehaviour
         } 
         else if (other.gameObject.CompareTag("Plug"))
         {
-            // Leaving any Plug clears the current plug, whichever one was recorded.
-            _wireEnd.UnsetNearPlug();
+            // Leaving a Plug clears the current plug only if it is the one recorded.
+            _wireEnd.UnsetNearPlug(other.gameObject.GetComponent<PlugController>());
         }
     }
 }

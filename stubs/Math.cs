@@ -160,6 +160,7 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
+        public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
     }
 
     public struct Bounds

@@ -119,6 +119,10 @@ public class RuleTests : Play
         Explode();
         Assert.Equal(Vector3.zero, right.linearVelocity);
         Assert.True(left.linearVelocity.x < -1f);
+        explosion.obstacleLayers = ~0;
+        Explode();
+        Assert.Equal(Vector3.zero, right.linearVelocity);
+        Assert.True(left.linearVelocity.x < -1f);
     }
 
     [Fact]
