@@ -98,11 +98,11 @@ public class GameManager : MonoBehaviour
         inputController.EnableInput();
         PlayerManager.GetComponent<Collider>().enabled = true;
         startCatSceneCamera.SetActive(false);
-        foreach (var rof in roof.GetComponentsInChildren<Renderer>())
+        foreach (var roofRenderer in roof.GetComponentsInChildren<Renderer>())
         {
             // ShadowsOnly hides the roof while it still casts shadows. SeatOnSpaceship sets it
             // back to On.
-            rof.shadowCastingMode = ShadowCastingMode.ShadowsOnly;
+            roofRenderer.shadowCastingMode = ShadowCastingMode.ShadowsOnly;
         }
 
         foreach (var go in gameObjectsToShow)
@@ -125,9 +125,9 @@ public class GameManager : MonoBehaviour
 
     public void OpenLastDoor()
     {
-        foreach (var var in lightBulbsLast)
+        foreach (var lightBulb in lightBulbsLast)
         {
-            var.TurnOn();
+            lightBulb.TurnOn();
         }
 
         // The last door responds to the player only from here on.
@@ -142,9 +142,9 @@ public class GameManager : MonoBehaviour
         StartCoroutine(EndCoroutine());
         
         // Roof rendering is restored for the final camera view.
-        foreach (var rof in roof.GetComponentsInChildren<Renderer>())
+        foreach (var roofRenderer in roof.GetComponentsInChildren<Renderer>())
         {
-            rof.shadowCastingMode = ShadowCastingMode.On;
+            roofRenderer.shadowCastingMode = ShadowCastingMode.On;
         }
     }
 
