@@ -1,6 +1,5 @@
 using System.Collections;
 using Unity.Cinemachine;
-using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
@@ -151,10 +150,10 @@ public class BlackHoleSequence : MonoBehaviour
                 Mathf.Lerp(0.0f, -0.35f, tri)
             );
             
-            float2 em = WorldToViewport(transform.position);
+            Vector2 centerUV = WorldToViewport(transform.position);
             // The ripple ring grows toward radius 0.85 while its amplitude fades. The centre
             // follows the hole on screen each frame.
-            SetRipple(Mathf.Lerp(rippleAmp, 0f, k), Mathf.Lerp(0f, 0.85f, k), rippleWidth, rippleSwirl, rippleCA, em);
+            SetRipple(Mathf.Lerp(rippleAmp, 0f, k), Mathf.Lerp(0f, 0.85f, k), rippleWidth, rippleSwirl, rippleCA, centerUV);
 
             t += Time.deltaTime;
             yield return null;
@@ -188,9 +187,9 @@ public class BlackHoleSequence : MonoBehaviour
                 Mathf.Lerp(-0.2f, 0f, k)    
             );
 
-            float2 em = WorldToViewport(transform.position);
+            Vector2 centerUV = WorldToViewport(transform.position);
             // Negative swirl turns the ripple the opposite way during collapse.
-            SetRipple(Mathf.Lerp(rippleAmp * 0.6f, 0f, k), Mathf.Lerp(0.8f, 0f, k), rippleWidth, -rippleSwirl , rippleCA, em);
+            SetRipple(Mathf.Lerp(rippleAmp * 0.6f, 0f, k), Mathf.Lerp(0.8f, 0f, k), rippleWidth, -rippleSwirl , rippleCA, centerUV);
             
             if (flashLight) {
                 flashLight.intensity = Mathf.Lerp(1f, 0f, Mathf.SmoothStep(0f, 1f, k)) * (1f - k);

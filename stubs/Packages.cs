@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's UnityEngine.Events, UnityEngine.UI, UnityEngine.EventSystems,
 // UnityEngine.SceneManagement and UnityEngine.Serialization, and for the Unity packages Input System
-// (UnityEngine.InputSystem), TextMeshPro (TMPro), Cinemachine (Unity.Cinemachine) and Mathematics
-// (Unity.Mathematics). They keep values and call listeners; nothing is drawn.
+// (UnityEngine.InputSystem), TextMeshPro (TMPro) and Cinemachine (Unity.Cinemachine). They keep
+// values and call listeners; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -195,16 +195,5 @@ namespace Unity.Cinemachine
         public void GenerateImpulse()
         {
         }
-    }
-}
-
-namespace Unity.Mathematics
-{
-    public struct float2
-    {
-        public float x, y;
-        public float2(float x, float y) { this.x = x; this.y = y; }
-        public static implicit operator Vector2(float2 v) => new Vector2(v.x, v.y);
-        public static implicit operator float2(Vector2 v) => new float2(v.x, v.y);
     }
 }
