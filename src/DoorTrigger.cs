@@ -9,7 +9,6 @@ public class DoorTrigger : MonoBehaviour
     /// </summary>
     public bool isActive = false;
     [SerializeField] private AudioSource audioSource;
-    private float endAudioTime;
 
     private void OnTriggerEnter(Collider other)
     {
@@ -19,8 +18,7 @@ public class DoorTrigger : MonoBehaviour
             // Plays the clip from 0.5 s and stops 0.75 s later (scaled time), which is about the
             // 0.5–1.25 s section.
             audioSource.time = 0.5f;
-            this.endAudioTime = 0.75f;
-            StartCoroutine(StopAudioAtTime(this.endAudioTime));
+            StartCoroutine(StopAudioAtTime(0.75f));
         }
     }
 

@@ -24,7 +24,6 @@ public class ForceFieldContact : MonoBehaviour
     {
         if (!_renderer) return;
 
-        Vector3 W = transform.position;
         if (!player)
         {
             // Reading the block first keeps other properties already set on it.
@@ -35,12 +34,11 @@ public class ForceFieldContact : MonoBehaviour
             return;
         }
 
-        Vector3 P = player.position;
-        float d = (P - W).magnitude;
+        Vector3 playerPosition = player.position;
 
         // A property block changes this renderer without instancing its material.
         _renderer.GetPropertyBlock(_mpb);
-        _mpb.SetVector("_ContactPos", new Vector4(P.x, P.y, P.z, 0f));
+        _mpb.SetVector("_ContactPos", new Vector4(playerPosition.x, playerPosition.y, playerPosition.z, 0f));
         _mpb.SetFloat("_Radius", radius);
         _mpb.SetFloat("_TouchWidth", touchWidth);
         _renderer.SetPropertyBlock(_mpb);
