@@ -245,10 +245,10 @@ public class SymbolMatchMiniGame : MonoBehaviour
         else
         {
             // Must match the set in RandomChar.
-            const string Armenian = "ΔЖЖΨϟЯΛЙФЩѪѬѲӜҔҖӁҨӴӘӇӃ";
+            const string Glyphs = "ΔЖЖΨϟЯΛЙФЩѪѬѲӜҔҖӁҨӴӘӇӃ";
             for (int i = 0; i < len; i++)
             {
-                sb.Append(Armenian[rng.Next(Armenian.Length)]);
+                sb.Append(Glyphs[rng.Next(Glyphs.Length)]);
             }
         }
         return sb.ToString();
@@ -291,8 +291,8 @@ public class SymbolMatchMiniGame : MonoBehaviour
     {
         if (hebrew)
             return (char)rng.Next(0x05D0, 0x05EB);
-        const string Armenian = "ΔЖЖΨϟЯΛЙФЩѪѬѲӜҔҖӁҨӴӘӇӃ";
-        return Armenian[rng.Next(Armenian.Length)];
+        const string Glyphs = "ΔЖЖΨϟЯΛЙФЩѪѬѲӜҔҖӁҨӴӘӇӃ";
+        return Glyphs[rng.Next(Glyphs.Length)];
     }
 
     private static void Shuffle<T>(IList<T> list, System.Random rng)
