@@ -1,6 +1,3 @@
-/// <summary>
-/// Raised with the finished quest itself, so one handler can serve several quests.
-/// </summary>
 public interface ITakeable
 {
     void Take();
